@@ -116,11 +116,10 @@ namespace TCLOCKPC
 			closer.Interval = 200;
 			closer.Tick += delegate
 			{
-				foreach (Form form in Application.OpenForms)
+				if (Application.OpenForms.Count > 0)
 				{
 					shown++;
-					form.Close();
-					return;
+					Application.OpenForms[0].Close();
 				}
 			};
 			closer.Start();
