@@ -74,8 +74,8 @@ namespace TCLOCKPC
                     sProxyServerName = (string)regKey.GetValue("ProxyServerName", ""); 
                     sProxyServerUID = (string)regKey.GetValue("ProxyServerUID", "");
                     sProxyServerPWD = (string)regKey.GetValue("ProxyServerPWD", "");
-                    // These defaults apply only when the key exists but the named value is
-                    // missing.
+                    // These defaults apply when the named value is missing. A new key is filled
+                    // with the same defaults below.
                     sCustNo = (string)regKey.GetValue("DefCustNo", "0000000000");
                     sPromptTypeA = (string)regKey.GetValue("PromptTypeA", "Default");
                     sJobNo = (string)regKey.GetValue("DefJobNo", "");
@@ -90,8 +90,14 @@ namespace TCLOCKPC
 				{
                     // create them
                     regKey = Registry.CurrentUser.CreateSubKey(strRegKey);
-                    // Clear() ran above, so a new key is filled with false and empty strings, not
-                    // the defaults used when reading. Later loads return those empty strings.
+                    // The fields not set here keep the false and empty strings from Clear(),
+                    // which are also their defaults when reading.
+                    sCustNo = "0000000000";
+                    sPromptTypeA = "Default";
+                    sPromptTypeB = "Default";
+                    sDept = "UNKNOWN";
+                    sPromptTypeC = "Default";
+                    sPromptTypeD = "Prompt";
                     regKey.SetValue("UseProxyServer", bUseProxy);                    
                     regKey.SetValue("ProxyServerName", sProxyServerName);
                     regKey.SetValue("ProxyServerUID", sProxyServerUID);

@@ -25,18 +25,18 @@ namespace TCLOCKPC
 		}
 
 		[Fact]
-		public void FirstLoadCreatesKeyWithClearedFields()
+		public void FirstLoadCreatesKeyWithDefaults()
 		{
 			new misReg().LoadRegistryInfo();
 
 			Assert.Equal("False", Stored("UseProxyServer"));
-			Assert.Equal("", Stored("DefCustNo"));
+			Assert.Equal("0000000000", Stored("DefCustNo"));
 			misReg reg = new misReg();
 			reg.LoadRegistryInfo();
 			Assert.False(reg.bUseProxy);
-			Assert.Equal("", reg.sCustNo);
-			Assert.Equal("", reg.sDept);
-			Assert.Equal("", reg.sPromptTypeD);
+			Assert.Equal("0000000000", reg.sCustNo);
+			Assert.Equal("UNKNOWN", reg.sDept);
+			Assert.Equal("Prompt", reg.sPromptTypeD);
 		}
 
 		[Fact]
